@@ -1,0 +1,28 @@
+// Drives the real scripts in the scenes that play/ lays out, one frame at a time.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Host {
+	protected Host() {
+		Scenes.Register();
+		Time.timeScale = 1;
+		Input.acceleration = Vector3.zero;
+		Engine.Tap = null;
+		Engine.Heard.Clear();
+		Random.seed = 7;
+	}
+
+	protected static void Wait(float seconds) {
+		for (int i = (int)System.Math.Round(seconds / Engine.Step); i > 0; i--) Engine.Frame();
+	}
+
+	protected static void Tap(float x, float y) {
+		Engine.Tap = new Vector3(x, y, 0);
+		Engine.Frame();
+	}
+
+	protected static bool Shows(string drawn) => Engine.Drawn.Any(d => d.Contains(drawn));
+}
