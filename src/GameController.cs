@@ -209,8 +209,6 @@ public class GameController : MonoBehaviour
     {
         if (!isRunning)
         {
-            // A score from 2000 to 2999 matches none of the branches below, so go_over stays null
-            // and DrawTexture receives null.
             Texture2D go_over = null;
             if (score < 1000)
             {
@@ -220,7 +218,7 @@ public class GameController : MonoBehaviour
             {
                 go_over = gameOver2;
             }
-            if (score >= 3000)
+            if (score >= 2000)
             {
                 go_over = gameOver3;
             }

@@ -67,6 +67,55 @@ public class WorldController : MonoBehaviour {
 		
 	}
 	
+	/// <summary>
+	/// Turns the ground toward the player, scores a point a degree, lays a row every obstacleSpread
+	/// degrees, drops what has passed behind and ends a boost after 150 steps.
+	/// </summary>
+	public virtual void FixedUpdate() {
+		if(isBoosting && ++resetCount >= 150){
+			resetCount = 0;
+			speed = preBoost;
+			isBoosting = false;
+			gameController.BoostOff();
+		}
+		if(speed <= 0) return;
+		
+		float turn = speed * Time.deltaTime * (snareOn ? 2f / 3 : 1);
+		ground.transform.Rotate(-turn, 0, 0);
+		int degrees = (int)offset;
+		offset += turn;
+		if(gameController.isScoring){
+			gameController.score += (int)offset - degrees;
+		}
+		
+		if(offset >= (counter + 1) * obstacleSpread){
+			counter++;
+			width = Mathf.Clamp(width + Random.Range(-1,2), minRoadWidth, 7);
+			startLane = Mathf.Clamp(startLane + Random.Range(-1,2), 0, 7 - width);
+			int road = startLane + Random.Range(1, width + 1);
+			for(int lane = 1; lane <= 7; lane++){
+				if(lane <= startLane || lane > startLane + width){
+					SpawnObstacle(lane, "C");
+				}else if(lane == road){
+					int pick = Random.Range(0,20);
+					SpawnObstacle(lane, pick == 0 ? "A" : pick == 1 ? "N" : obstacle_types[Random.Range(0,obstacle_types.Length)]);
+				}
+			}
+			if(counter % 2 == 0){
+				SpawnScenery("left");
+				SpawnScenery("right");
+			}
+		}
+		
+		// What has turned past the mirror of the spawn spot behind the player never comes round.
+		float behind = -(new Vector3(0,3,1.5f).normalized * ((SphereCollider)ground.collider).radius).z;
+		foreach(Transform carried in ground.transform){
+			if(carried.position.z < behind){
+				Destroy(carried.gameObject);
+			}
+		}
+	}
+	
 	public virtual void SnareOn() {
 		snareOn = true;
 	}

@@ -26,3 +26,20 @@ public abstract class Host {
 
 	protected static bool Shows(string drawn) => Engine.Drawn.Any(d => d.Contains(drawn));
 }
+
+public abstract class InGame : Host {
+	protected readonly GameController game;
+	protected readonly WorldController world;
+	protected readonly Transform player, ground;
+
+	protected InGame() {
+		Engine.Load(1);
+		Engine.Frame();
+		game = GameObject.Find("Game").GetComponent<GameController>();
+		world = GameObject.Find("World").GetComponent<WorldController>();
+		player = GameObject.Find("Player").transform;
+		ground = GameObject.Find("Ground").transform;
+	}
+
+	protected static string Deer => GameObject.Find("deer").animation.playing;
+}
