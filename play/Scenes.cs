@@ -59,8 +59,8 @@ public static class Scenes {
 		Make("World", tag: "World").AddComponent<WorldController>();
 		Make("Ground", at: new Vector3(0, -600, 0)).AddComponent<SphereCollider>().radius = 600;
 		Make("MonsterSpawn", tag: "MonsterSpawn", at: new Vector3(0, 40, -150)).AddComponent<MonstersController>();
-		Make("WolfSpawn", tag: "WolfSpawn", at: new Vector3(90, 0, 80));
-		Make("WolfSpawn", tag: "WolfSpawn", at: new Vector3(-90, 0, 80));
+		Make("WolfSpawn", tag: "WolfSpawn", at: new Vector3(90, 0, 85));
+		Make("WolfSpawn", tag: "WolfSpawn", at: new Vector3(-90, 0, 85));
 	}
 
 	static GameObject Obstacle(string name, string type) {

@@ -366,7 +366,10 @@ public class GameController : MonoBehaviour
         if (snareCount > 0)
         {
             world.SnareOn();
-            monsters.SnareOn();
+            if (toggle && snareCount == 1)
+            {
+                monsters.SnareOn();
+            }
         }
         else
         {

@@ -28,8 +28,9 @@ public class PowerupController : MonoBehaviour {
 					break;
 			} 
 			
-			// Hides the apple mesh under the parent even for antlers; the trigger itself stays
-			// active, so a second contact scores again.
+			// Hides the apple mesh under the parent even for antlers; the collider is disabled so a
+			// picked-up prop cannot trigger again.
+			gameObject.collider.enabled = false;
 			gameObject.transform.parent.Find("anim/apple 1").gameObject.renderer.enabled = false;
 
 	    }

@@ -99,4 +99,41 @@ public class GameTests : InGame {
 		Tap(700, 600);
 		Assert.Equal(0, Engine.Level);
 	}
+
+	[Fact]
+	public void RowsKeepOneRoadOfAtLeastMinimumWidthThatShiftsByOneLaneAtMost() {
+		player.gameObject.collider.enabled = false;
+		game.isScoring = false;
+		var seen = new System.Collections.Generic.HashSet<Transform>();
+		int rows = 0, start = 0, width = 6;
+		while (rows < 60) {
+			Engine.Frame();
+			var fresh = Row.Where(t => t.gameObject.name != "SideTreeA" && seen.Add(t)).ToList();
+			if (fresh.Count == 0) continue;
+			rows++;
+			int Lane(Transform t) => (int)System.Math.Round(t.position.x / 22.9f) + 4;
+			var grass = fresh.Where(t => t.GetComponent("GroundSquareController") != null).Select(Lane).ToList();
+			var road = Enumerable.Range(1, 7).Except(grass).ToList();
+			Assert.Equal(road.Count, road.Last() - road.First() + 1);
+			Assert.InRange(road.Count, world.minRoadWidth, 7);
+			Assert.InRange(road.First() - 1 - start, -1, 1);
+			Assert.InRange(road.Count - width, -1, 1);
+			Assert.Contains(Lane(Assert.Single(fresh.Except(fresh.Where(t => grass.Contains(Lane(t)))))), road);
+			(start, width) = (road.First() - 1, road.Count);
+		}
+	}
+
+	[Fact]
+	public void BoostEndsAfterThreeSecondsButAStoppedWorldStaysStopped() {
+		player.gameObject.collider.enabled = false;
+		world.Boost();
+		Wait(2.98f);
+		Assert.Equal(32, world.speed, 3);
+		Engine.Frame();
+		Assert.Equal(20, world.speed, 3);
+		world.Boost();
+		world.Stop();
+		Wait(3.1f);
+		Assert.Equal(0, world.speed);
+	}
 }

@@ -42,4 +42,17 @@ public abstract class InGame : Host {
 	}
 
 	protected static string Deer => GameObject.Find("deer").animation.playing;
+
+	// Runs frames until the condition holds; returns how many it took.
+	protected static int Until(System.Func<bool> condition, int most = 1000) {
+		int frames = 0;
+		for (; !condition() && frames < most; frames++) Engine.Frame();
+		Assert.True(frames < most);
+		return frames;
+	}
+
+	protected GameObject Place(string type) {
+		world.SpawnObstacle(4, type);
+		return ground.Cast<Transform>().Last().gameObject;
+	}
 }
