@@ -99,17 +99,19 @@ namespace UnityEngine {
 		static void Physics() {
 			foreach (Rigidbody body in All<Rigidbody>()) body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
 			var colliders = All<Collider>().Where(c => c.enabled).ToList();
+			var moving = colliders.Where(Moves).ToHashSet();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders[i], b = colliders[j];
-					if ((a.isTrigger || b.isTrigger) && (Moves(a) || Moves(b)) && (a.Center - b.Center).magnitude < a.Radius + b.Radius) now.Add((a, b));
+					if ((a.isTrigger || b.isTrigger) && (moving.Contains(a) || moving.Contains(b)) && (a.Center - b.Center).magnitude < a.Radius + b.Radius) now.Add((a, b));
 				}
 			}
 			var before = touching;
 			touching = now;
 			foreach (var (a, b) in now.Where(p => !before.Contains(p))) Tell(a, b, "OnTriggerEnter");
-			foreach (var (a, b) in before.Where(p => !now.Contains(p) && colliders.Contains(p.Item1) && colliders.Contains(p.Item2))) Tell(a, b, "OnTriggerExit");
+			var live = colliders.ToHashSet();
+			foreach (var (a, b) in before.Where(p => !now.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2))) Tell(a, b, "OnTriggerExit");
 		}
 
 		static bool Moves(Collider c) {

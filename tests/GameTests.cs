@@ -57,9 +57,7 @@ public class GameTests : InGame {
 	[Fact]
 	public void CrashStopsTheWorldAndEndsTheGameThreeSecondsLater() {
 		foreach (var (type, crash) in new[] { ("R", "crash-tree"), ("L", "crash-log") }) {
-			Engine.Load(1);
-			Engine.Frame();
-			WorldController world = GameObject.Find("World").GetComponent<WorldController>();
+			Begin();
 			world.SpawnObstacle(4, type);
 			int frames = 0;
 			for (; Deer != crash && frames < 100; frames++) Engine.Frame();
@@ -78,9 +76,7 @@ public class GameTests : InGame {
 	[Fact]
 	public void GameOverShowsTheBandPictureAndCountsAndRestartsOrExits() {
 		foreach (var (score, picture) in new[] { (999, "gameOver1"), (1999, "gameOver2"), (2000, "gameOver3"), (3500, "gameOver3") }) {
-			Engine.Load(1);
-			Engine.Frame();
-			GameController game = GameObject.Find("Game").GetComponent<GameController>();
+			Begin();
 			game.StartCoroutine(game.PlayerCrash("Vertical"));
 			Wait(3.02f);
 			game.score = score;

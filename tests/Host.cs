@@ -24,15 +24,24 @@ public abstract class Host {
 		Engine.Frame();
 	}
 
+	// Taps, then runs one more frame so the screen shows what the tap did.
+	protected static void Press(float x, float y) {
+		Tap(x, y);
+		Engine.Frame();
+	}
+
 	protected static bool Shows(string drawn) => Engine.Drawn.Any(d => d.Contains(drawn));
 }
 
 public abstract class InGame : Host {
-	protected readonly GameController game;
-	protected readonly WorldController world;
-	protected readonly Transform player, ground;
+	protected GameController game;
+	protected WorldController world;
+	protected Transform player, ground;
 
-	protected InGame() {
+	protected InGame() => Begin();
+
+	// Lays out the game level afresh and starts its scripts.
+	protected void Begin() {
 		Engine.Load(1);
 		Engine.Frame();
 		game = GameObject.Find("Game").GetComponent<GameController>();

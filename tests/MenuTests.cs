@@ -26,35 +26,28 @@ public class MenuTests : Host {
 	[Fact]
 	public void TutorialWalksItsPagesAndGoesBack() {
 		Engine.Load(2);
-		Tap(650, 300);
-		Tap(0, 0);
+		Press(650, 300);
 		Assert.True(Shows("texture tut1"));
 		Tap(850, 600);
-		Tap(850, 600);
-		Tap(0, 0);
+		Press(850, 600);
 		Assert.True(Shows("texture tut4"));
-		Tap(850, 600);
-		Tap(0, 0);
+		Press(850, 600);
 		Assert.True(Shows("texture tut3"));
 		Assert.False(Shows("\"Next\""));
 		Tap(50, 600);
-		Tap(50, 600);
-		Tap(0, 0);
+		Press(50, 600);
 		Assert.True(Shows("texture tut2"));
 		Tap(50, 600);
-		Tap(50, 600);
-		Tap(0, 0);
+		Press(50, 600);
 		Assert.True(Shows("texture bg2"));
 	}
 
 	[Fact]
 	public void CreditsOpenAndBackReturns() {
 		Engine.Load(2);
-		Tap(650, 420);
-		Tap(0, 0);
+		Press(650, 420);
 		Assert.True(Shows("texture credits"));
-		Tap(50, 600);
-		Tap(0, 0);
+		Press(50, 600);
 		Assert.True(Shows("texture bg2"));
 		Assert.True(Shows("startStyle"));
 	}

@@ -85,10 +85,8 @@ public class PlayTests : InGame {
 	[Fact]
 	public void MonstersSpawnByScoreBandUpToTheirCaps() {
 		foreach (var (score, vultures, wolves) in new[] { (50, 0, 0), (500, 1, 1), (3000, 4, 3) }) {
-			Engine.Load(1);
-			Engine.Frame();
-			GameController game = GameObject.Find("Game").GetComponent<GameController>();
-			GameObject.Find("Player").collider.enabled = false;
+			Begin();
+			player.gameObject.collider.enabled = false;
 			GameObject.Find("killRange").collider.enabled = false;
 			game.score = score;
 			game.isScoring = false;
@@ -117,15 +115,14 @@ public class PlayTests : InGame {
 		Wait(3.02f);
 		Assert.True(Shows("restartStyle"));
 
-		Engine.Load(1);
-		Engine.Frame();
-		GameObject.Find("Game").GetComponent<GameController>().monsters.Spawn();
+		Begin();
+		game.monsters.Spawn();
 		Vulture.vSpeed = 8;
-		GameObject.Find("Player").collider.enabled = false;
+		player.gameObject.collider.enabled = false;
 		Until(() => Vulture.transform.Find("vulture").animation.playing == "swooping");
 		Input.acceleration = new Vector3(0, 0.5f, 0);
 		Until(() => Vulture == null, 300);
-		Assert.NotEqual(0, GameObject.Find("World").GetComponent<WorldController>().speed);
+		Assert.NotEqual(0, world.speed);
 	}
 
 	[Fact]
@@ -160,35 +157,29 @@ public class PlayTests : InGame {
 		Wait(3.02f);
 		Assert.False(game.isRunning);
 
-		Engine.Load(1);
-		Engine.Frame();
-		GameObject.Find("Game").GetComponent<GameController>().monsters.SpawnWolf();
+		Begin();
+		game.monsters.SpawnWolf();
 		Engine.Frame();
 		Input.acceleration = new Vector3(0, GameObject.Find("Wolf").transform.position.x > 0 ? -0.5f : 0.5f, 0);
-		GameController game2 = GameObject.Find("Game").GetComponent<GameController>();
-		WorldController world2 = GameObject.Find("World").GetComponent<WorldController>();
-		Until(() => game2.wolfCount == 1, 100);
-		Assert.Equal(20, game2.score - (int)world2.offset);
-		Assert.NotEqual(0, world2.speed);
+		Until(() => game.wolfCount == 1, 100);
+		Assert.Equal(20, Bonus);
+		Assert.NotEqual(0, world.speed);
 	}
 
 	[Fact]
 	public void MusicButtonTogglesTheMusic() {
 		AudioSource music = game.audio;
-		Tap(30, 610);
-		Engine.Frame();
+		Press(30, 610);
 		Assert.False(music.isPlaying);
 		Assert.True(Shows(" muteStyle"));
-		Tap(30, 610);
-		Engine.Frame();
+		Press(30, 610);
 		Assert.True(music.isPlaying);
 		Assert.True(Shows(" unMuteStyle"));
 	}
 
 	[Fact]
 	public void PauseStopsTimeAndResumeRestoresMusicOnlyIfItWasOn() {
-		Tap(100, 610);
-		Engine.Frame();
+		Press(100, 610);
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shows("box \"Paused\""));
 		Assert.False(game.audio.isPlaying);
