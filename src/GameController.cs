@@ -266,13 +266,13 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// The early return makes repeat crash or kill calls harmless once the run has ended. Scoring
+    /// The early return makes repeat crash or kill calls harmless once scoring has stopped. Scoring
     /// stops at once, but isRunning only turns false after three seconds so the crash can play out
     /// before the summary screen appears.
     /// </summary>
     public virtual IEnumerator PlayerCrash(string type)
     {
-        if (!isRunning)
+        if (!isScoring)
         {
             yield break;
         }
@@ -292,7 +292,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public virtual IEnumerator PlayerKill()
     {
-        if (!isRunning)
+        if (!isScoring)
         {
             yield break;
         }

@@ -20,6 +20,7 @@ public class MonsterController : MonoBehaviour {
 	private bool started = false;
 	private bool isKilling = false;
 	private bool isKilled = false;
+	private bool isMissed = false;
 	
 	public virtual void  Start (){
 		gameController = (GameController) GameObject.FindGameObjectsWithTag("Game")[0].GetComponent("GameController");
@@ -103,10 +104,11 @@ public class MonsterController : MonoBehaviour {
 						
 				}
 			}else{
-				gameObject.audio.Stop();
+				// After a miss the climb and the flapping sound are left to Miss().
+				if(!isMissed) gameObject.audio.Stop();
 				// During the swoop the stored kill direction replaces all velocity, including what
 				// Kill() and Stop() set.
-				gameObject.rigidbody.velocity = killVector * 150;
+				if(!isMissed) gameObject.rigidbody.velocity = killVector * 150;
 				
 				// Holds a small upward speed near the ground so the swoop does not sink below y 2.
 				if(gameObject.transform.position.y <= 2){
@@ -115,7 +117,7 @@ public class MonsterController : MonoBehaviour {
 					gameObject.rigidbody.velocity = velocity;
 				}
 				
-				if(gameObject.transform.position.z >= 55 && !isKilled){
+				if(gameObject.transform.position.z >= 55 && !isKilled && !isMissed){
 					StartCoroutine(Miss());
 				}
 				
@@ -137,6 +139,7 @@ public class MonsterController : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator  Miss (){
+		isMissed = true;
 		Vector3 velocity = gameObject.rigidbody.velocity;
 		velocity.y = 50;
 		gameObject.rigidbody.velocity = velocity;
@@ -175,6 +178,9 @@ public class MonsterController : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator  FinishKill (){
+		// A vulture that has already caught the player or crashed cannot catch again.
+		if(isKilled) yield break;
+		
 		// Stops all further movement in FixedUpdate.
 		isKilled = true;
 		

@@ -6,6 +6,7 @@ public class WolfController : MonoBehaviour {
 	GameObject player;
 	Animation wolfAnim;
 	public bool isKilling;
+	bool isKilled;
 	
 	// Use this for initialization
 	public WolfController() {
@@ -68,6 +69,10 @@ public class WolfController : MonoBehaviour {
 	/// 1 is the kill sound.
 	/// </summary>
 	public virtual void FinishKill(){
+		// Guard so touching both the kill range and the player finishes the kill once.
+		if(isKilled) return;
+		
+		isKilled = true;
 		gameController.StartCoroutine("PlayerKill");
 		AudioSource kill = ((AudioSource)(gameObject.GetComponents(typeof(AudioSource))[1]));
 		kill.Play();

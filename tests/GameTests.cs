@@ -64,6 +64,8 @@ public class GameTests : InGame {
 			Assert.InRange(frames, 55, 70);
 			Assert.Equal(0, world.speed);
 			Assert.Contains("dieSound", Engine.Heard);
+			game.StartCoroutine(game.PlayerKill());
+			Assert.Equal(crash, Deer);
 			Wait(2.96f);
 			Assert.True(Shows("pauseStyle"));
 			Assert.False(Shows("jumpStyle"));

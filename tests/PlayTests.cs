@@ -120,8 +120,11 @@ public class PlayTests : InGame {
 		Vulture.vSpeed = 8;
 		player.gameObject.collider.enabled = false;
 		Until(() => Vulture.transform.Find("vulture").animation.playing == "swooping");
+		foreach (Transform piece in ground) Object.Destroy(piece.gameObject);
 		Input.acceleration = new Vector3(0, 0.5f, 0);
+		Until(() => Vulture.transform.Find("vulture").animation.playing == "miss", 100);
 		Until(() => Vulture == null, 300);
+		Assert.Single(Engine.Heard, "flapping");
 		Assert.NotEqual(0, world.speed);
 	}
 
