@@ -1,11 +1,6 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Xml.XPath;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using Extensions = UnityScript.Lang.Extensions;
 
 [Serializable]
 public class GameController : MonoBehaviour
@@ -70,7 +65,7 @@ public class GameController : MonoBehaviour
 
     public bool isPaused;
 
-    object defaultTimeScale;
+    float defaultTimeScale;
 
     int snareCount;
 
@@ -109,7 +104,7 @@ public class GameController : MonoBehaviour
         {
             // Random.Range(int, int) excludes the upper bound, so this draw succeeds with a 1 in
             // 69 chance per physics step; the tag count caps live vultures at one in this band.
-            if (UnityEngine.Random.Range(1, 70) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Vulture")) < 1)
+            if (UnityEngine.Random.Range(1, 70) == 1 && GameObject.FindGameObjectsWithTag("Vulture").Length < 1)
             {
                 monsters.Spawn();
             }
@@ -118,13 +113,13 @@ public class GameController : MonoBehaviour
         {
             if (score >= 400 && score < 900)
             {
-                if (UnityEngine.Random.Range(1, 70) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Vulture")) < 1)
+                if (UnityEngine.Random.Range(1, 70) == 1 && GameObject.FindGameObjectsWithTag("Vulture").Length < 1)
                 {
                     monsters.Spawn();
                 }
                 // Wolves are drawn at 1 in 139 per step, about half as often as vultures, and are
                 // capped separately by the "Wolf" tag count.
-                if (UnityEngine.Random.Range(1, 140) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Wolf")) < 1)
+                if (UnityEngine.Random.Range(1, 140) == 1 && GameObject.FindGameObjectsWithTag("Wolf").Length < 1)
                 {
                     monsters.SpawnWolf();
                 }
@@ -133,11 +128,11 @@ public class GameController : MonoBehaviour
             {
                 if (score >= 900 && score < 1500)
                 {
-                    if (UnityEngine.Random.Range(1, 70) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Vulture")) < 2)
+                    if (UnityEngine.Random.Range(1, 70) == 1 && GameObject.FindGameObjectsWithTag("Vulture").Length < 2)
                     {
                         monsters.Spawn();
                     }
-                    if (UnityEngine.Random.Range(1, 140) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Wolf")) < 1)
+                    if (UnityEngine.Random.Range(1, 140) == 1 && GameObject.FindGameObjectsWithTag("Wolf").Length < 1)
                     {
                         monsters.SpawnWolf();
                     }
@@ -146,11 +141,11 @@ public class GameController : MonoBehaviour
                 {
                     if (score >= 1500 && score < 2200)
                     {
-                        if (UnityEngine.Random.Range(1, 70) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Vulture")) < 2)
+                        if (UnityEngine.Random.Range(1, 70) == 1 && GameObject.FindGameObjectsWithTag("Vulture").Length < 2)
                         {
                             monsters.Spawn();
                         }
-                        if (UnityEngine.Random.Range(1, 140) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Wolf")) < 2)
+                        if (UnityEngine.Random.Range(1, 140) == 1 && GameObject.FindGameObjectsWithTag("Wolf").Length < 2)
                         {
                             monsters.SpawnWolf();
                         }
@@ -159,11 +154,11 @@ public class GameController : MonoBehaviour
                     {
                         if (score >= 2200 && score < 3000)
                         {
-                            if (UnityEngine.Random.Range(1, 70) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Vulture")) < 3)
+                            if (UnityEngine.Random.Range(1, 70) == 1 && GameObject.FindGameObjectsWithTag("Vulture").Length < 3)
                             {
                                 monsters.Spawn();
                             }
-                            if (UnityEngine.Random.Range(1, 140) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Wolf")) < 2)
+                            if (UnityEngine.Random.Range(1, 140) == 1 && GameObject.FindGameObjectsWithTag("Wolf").Length < 2)
                             {
                                 monsters.SpawnWolf();
                             }
@@ -173,11 +168,11 @@ public class GameController : MonoBehaviour
                             // From 3000 upward the caps stay at four vultures and three wolves.
                             if (score >= 3000)
                             {
-                                if (UnityEngine.Random.Range(1, 70) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Vulture")) < 4)
+                                if (UnityEngine.Random.Range(1, 70) == 1 && GameObject.FindGameObjectsWithTag("Vulture").Length < 4)
                                 {
                                     monsters.Spawn();
                                 }
-                                if (UnityEngine.Random.Range(1, 140) == 1 && Extensions.get_length((Array)GameObject.FindGameObjectsWithTag("Wolf")) < 3)
+                                if (UnityEngine.Random.Range(1, 140) == 1 && GameObject.FindGameObjectsWithTag("Wolf").Length < 3)
                                 {
                                     monsters.SpawnWolf();
                                 }
@@ -227,12 +222,12 @@ public class GameController : MonoBehaviour
             // right edge keeps a 30 pixel margin.
             GUI.DrawTexture(new Rect(Screen.width - (Screen.width / 2.5f) - 30, Screen.height / 30, Screen.width / 2.5f, Screen.height * 0.7f), eventsBG);
             GUI.DrawTexture(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 12, Screen.width / 8, Screen.height * 0.6f), events);
-            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 11, Screen.width / 3.3f, Screen.height * 0.1f), RuntimeServices.op_Addition("x ", wolfCount), scoreStyle);
-            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 4, Screen.width / 3.3f, Screen.height * 0.1f), RuntimeServices.op_Addition("x ", vultureCount), scoreStyle);
-            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 2.5f, Screen.width / 3.3f, Screen.height * 0.1f), RuntimeServices.op_Addition("x ", appleCount), scoreStyle);
-            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 1.8f, Screen.width / 3.3f, Screen.height * 0.1f), RuntimeServices.op_Addition("x ", antlerCount), scoreStyle);
+            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 11, Screen.width / 3.3f, Screen.height * 0.1f), "x " + wolfCount, scoreStyle);
+            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 4, Screen.width / 3.3f, Screen.height * 0.1f), "x " + vultureCount, scoreStyle);
+            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 2.5f, Screen.width / 3.3f, Screen.height * 0.1f), "x " + appleCount, scoreStyle);
+            GUI.Label(new Rect(Screen.width - (Screen.width / 2.9f) - 30, Screen.height / 1.8f, Screen.width / 3.3f, Screen.height * 0.1f), "x " + antlerCount, scoreStyle);
             GUI.DrawTexture(new Rect(Screen.width * 0.05f, Screen.height / 2.3f, Screen.width / 2, Screen.height * 0.3f), scoreBG);
-            GUI.Label(new Rect(Screen.width * 0.1f, Screen.height / 2.37f, Screen.width / 2.3f, Screen.height * 0.3f), RuntimeServices.op_Addition("Score: ", score), scoreStyle2);
+            GUI.Label(new Rect(Screen.width * 0.1f, Screen.height / 2.37f, Screen.width / 2.3f, Screen.height * 0.3f), "Score: " + score, scoreStyle2);
             // Restart and exit share one x position, offset by half the width gap between the
             // panel and a quarter-and-a-half-width button.
             if (GUI.Button(new Rect(Screen.width - (Screen.width / 2.5f) - 60 + ((Screen.width / 2.5f - Screen.width / 4.5f) / 2), Screen.height / 10 + Screen.height * 0.62f, Screen.width / 3.5f, Screen.height * 0.14f), string.Empty, restartStyle))
@@ -247,7 +242,7 @@ public class GameController : MonoBehaviour
         else
         {
             GUI.DrawTexture(new Rect(Screen.width - (Screen.width / 2.5f), Screen.height - (Screen.height * 0.2f), Screen.width / 2.5f, Screen.height * 0.2f), scoreBG);
-            GUI.Label(new Rect(Screen.width / 1.56f, Screen.height - 105, Screen.width, 80), RuntimeServices.op_Addition("Score: ", score), scoreStyle2);
+            GUI.Label(new Rect(Screen.width / 1.56f, Screen.height - 105, Screen.width, 80), "Score: " + score, scoreStyle2);
             // The button shows the mute style while music is off and the unmute style while it is
             // on.
             if (GUI.Button(new Rect(7, Screen.height - 55, 50, 50), string.Empty, musicOn == false ? muteStyle : unMuteStyle))
@@ -341,7 +336,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            Time.timeScale = RuntimeServices.UnboxSingle(defaultTimeScale);
+            Time.timeScale = defaultTimeScale;
             if (musicOn)
             {
                 audio.Play();

@@ -1,7 +1,4 @@
 using System;
-using System.Xml.XPath;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
