@@ -14,19 +14,19 @@ public class WorldController : MonoBehaviour {
 	string[] bushes = new string[]{"Obstacles/Bush_1", "Obstacles/Bush_2"};
 	string[] obstacle_types = new string[]{"L","R","T","T","T"};
 
-	private float laneOffset = 0.1285f;
+	private const float laneOffset = 0.1285f;
 	/// <summary>
-	/// Seven lane offsets, one offsetWidth apart; SpawnObstacle takes lane 1..7, so lane 4 is the
+	/// Seven lane offsets, one laneOffset apart; SpawnObstacle takes lane 1..7, so lane 4 is the
 	/// centre (0).
 	/// </summary>
 	float[] lanes = new float[]{
-		-3 * 0.1285f,
-		-2 * 0.1285f,
-		-1 * 0.1285f,
+		-3 * laneOffset,
+		-2 * laneOffset,
+		-1 * laneOffset,
 		0,
-		1 * 0.1285f,
-		2 * 0.1285f,
-		3 * 0.1285f
+		1 * laneOffset,
+		2 * laneOffset,
+		3 * laneOffset
 	};
 	int[] groundLanes = new int[]{7,0};
 	float baseSpeed = 20;
@@ -34,7 +34,7 @@ public class WorldController : MonoBehaviour {
 	Vector3 resetStop;
 	Vector3 resetStart;
 	bool isResetting = false;
-	float resetCount = 0;
+	float boostCount = 0;
 	Quaternion lastRotation;
 	int width = 6;
 	int startLane = 0;
@@ -72,8 +72,8 @@ public class WorldController : MonoBehaviour {
 	/// degrees, drops what has passed behind and ends a boost after 150 steps.
 	/// </summary>
 	public virtual void FixedUpdate() {
-		if(isBoosting && ++resetCount >= 150){
-			resetCount = 0;
+		if(isBoosting && ++boostCount >= 150){
+			boostCount = 0;
 			speed = preBoost;
 			isBoosting = false;
 			gameController.BoostOff();
@@ -90,10 +90,10 @@ public class WorldController : MonoBehaviour {
 		
 		if(offset >= (counter + 1) * obstacleSpread){
 			counter++;
-			width = Mathf.Clamp(width + Random.Range(-1,2), minRoadWidth, 7);
-			startLane = Mathf.Clamp(startLane + Random.Range(-1,2), 0, 7 - width);
+			width = Mathf.Clamp(width + Random.Range(-1,2), minRoadWidth, lanes.Length);
+			startLane = Mathf.Clamp(startLane + Random.Range(-1,2), 0, lanes.Length - width);
 			int road = startLane + Random.Range(1, width + 1);
-			for(int lane = 1; lane <= 7; lane++){
+			for(int lane = 1; lane <= lanes.Length; lane++){
 				if(lane <= startLane || lane > startLane + width){
 					SpawnObstacle(lane, "C");
 				}else if(lane == road){
@@ -162,14 +162,14 @@ public class WorldController : MonoBehaviour {
 			case "C":
 				obstacle = (GameObject)Instantiate(Resources.Load("Ground/GroundCollider"));
 				if(Random.Range(0,6) < 4){
-					GameObject side_tree = (GameObject)Instantiate(Resources.Load("Scenery/SideGrass"));
-					side_tree.transform.Rotate(0,Random.Range(-35,36),0);
-					side_tree.transform.parent = obstacle.transform;
+					GameObject sideGrass = (GameObject)Instantiate(Resources.Load("Scenery/SideGrass"));
+					sideGrass.transform.Rotate(0,Random.Range(-35,36),0);
+					sideGrass.transform.parent = obstacle.transform;
 					// Lanes 5..7 are right of centre, so the side grass is mirrored on x.
 					if(lane > 4){
-						Vector3 sideScale = side_tree.transform.localScale;
-						sideScale.x = side_tree.transform.localScale.x * -1;
-						side_tree.transform.localScale = sideScale;
+						Vector3 sideScale = sideGrass.transform.localScale;
+						sideScale.x = sideGrass.transform.localScale.x * -1;
+						sideGrass.transform.localScale = sideScale;
 					}
 				}
 				break;
@@ -208,8 +208,7 @@ public class WorldController : MonoBehaviour {
 	
 	public virtual void SpawnScenery( string side) {
 		SphereCollider groundCollider = (SphereCollider)ground.collider;
-		GameObject obstacle = null;
-		obstacle = (GameObject)Instantiate(Resources.Load("Scenery/SideTreeA"));
+		GameObject scenery = (GameObject)Instantiate(Resources.Load("Scenery/SideTreeA"));
 		
 		
 		
@@ -222,16 +221,15 @@ public class WorldController : MonoBehaviour {
 		}else{
 			// Right side is nudged the other way and mirrored on x.
 			r.x -= Random.Range(0.0f, 0.05f);
-			var xxx = obstacle.transform.localScale.x * -1;
-			Vector3 scale = obstacle.transform.localScale;
-			scale.x = xxx;
-			obstacle.transform.localScale = scale;
+			Vector3 scale = scenery.transform.localScale;
+			scale.x = scenery.transform.localScale.x * -1;
+			scenery.transform.localScale = scale;
 			
 		}
 		
-		obstacle.transform.parent = groundCollider.transform;
-		obstacle.transform.localPosition = r;
-		obstacle.transform.up = position;
+		scenery.transform.parent = groundCollider.transform;
+		scenery.transform.localPosition = r;
+		scenery.transform.up = position;
 		
 	}
 }
