@@ -73,7 +73,7 @@ public class GameController : MonoBehaviour
 
     public bool antlers;
 
-    int antlersCount;
+    int antlersTimer;
     /// <summary>
     /// Each lookup takes the first object with the tag, so the scene must hold at least one
     /// "Player", "World" and "MonsterSpawn" object or indexing fails.
@@ -187,12 +187,12 @@ public class GameController : MonoBehaviour
         // once the game is over.
         if (antlers)
         {
-            ++antlersCount;
-            if (antlersCount == 160)
+            ++antlersTimer;
+            if (antlersTimer == 160)
             {
                 player.AntlersWarn();
             }
-            if (antlersCount >= 180)
+            if (antlersTimer >= 180)
             {
                 player.AntlersOff();
                 antlers = false;
@@ -204,20 +204,20 @@ public class GameController : MonoBehaviour
     {
         if (!isRunning)
         {
-            Texture2D go_over = null;
+            Texture2D gameOverTex = null;
             if (score < 1000)
             {
-                go_over = gameOver1;
+                gameOverTex = gameOver1;
             }
             if (score >= 1000 && score < 2000)
             {
-                go_over = gameOver2;
+                gameOverTex = gameOver2;
             }
             if (score >= 2000)
             {
-                go_over = gameOver3;
+                gameOverTex = gameOver3;
             }
-            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), go_over);
+            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), gameOverTex);
             // Panel sizes are fractions of the screen so the summary scales with resolution; the
             // right edge keeps a 30 pixel margin.
             GUI.DrawTexture(new Rect(Screen.width - (Screen.width / 2.5f) - 30, Screen.height / 30, Screen.width / 2.5f, Screen.height * 0.7f), eventsBG);
@@ -399,7 +399,7 @@ public class GameController : MonoBehaviour
     public virtual void AntlersOn()
     {
         antlers = true;
-        antlersCount = 0;
+        antlersTimer = 0;
         player.AntlersOn();
     }
 
@@ -413,8 +413,8 @@ public class GameController : MonoBehaviour
 
     public virtual void PlayGameOver()
     {
-        AudioSource go = (AudioSource)GetComponents(typeof(AudioSource))[2];
-        go.Play();
+        AudioSource gameOverSound = (AudioSource)GetComponents(typeof(AudioSource))[2];
+        gameOverSound.Play();
     }
 
     public virtual void Main()

@@ -24,7 +24,7 @@ public class MonstersController : MonoBehaviour {
 		for(var i=0; i<vultures.Length; i++){
 			// The tag sits on a grandchild of the object holding MonsterController, so the
 			// hierarchy must keep that depth.
-			GameObject monsterPivot = (GameObject)vultures[i].transform.parent.parent.gameObject;
+			GameObject monsterPivot = vultures[i].transform.parent.parent.gameObject;
 			MonsterController monster = (MonsterController)monsterPivot.GetComponent("MonsterController");
 			// SnareOff divides by the same 1.5, so On and Off must be paired; vultures spawned in
 			// between are scaled only one way.
@@ -37,7 +37,7 @@ public class MonstersController : MonoBehaviour {
 		
 		GameObject[] vultures = GameObject.FindGameObjectsWithTag("Vulture"); 
 		for(var i=0; i<vultures.Length; i++){
-			GameObject monsterPivot = (GameObject)vultures[i].transform.parent.parent.gameObject;
+			GameObject monsterPivot = vultures[i].transform.parent.parent.gameObject;
 			MonsterController monster = (MonsterController)monsterPivot.GetComponent("MonsterController");
 			monster.vSpeed = monster.vSpeed / 1.5f;
 		}
@@ -48,7 +48,7 @@ public class MonstersController : MonoBehaviour {
 	
 		GameObject[] vultures = GameObject.FindGameObjectsWithTag("Vulture"); 
 		for(var i=0; i<vultures.Length; i++){
-			GameObject monsterPivot = (GameObject)vultures[i].transform.parent.parent.gameObject;
+			GameObject monsterPivot = vultures[i].transform.parent.parent.gameObject;
 			MonsterController monster = (MonsterController)monsterPivot.GetComponent("MonsterController");
 			// BoostOff adds the same 16 back; an unpaired or overlapping call shifts vSpeed
 			// permanently, and a low spawn speed can go negative.
@@ -61,7 +61,7 @@ public class MonstersController : MonoBehaviour {
 	
 		GameObject[] vultures = GameObject.FindGameObjectsWithTag("Vulture"); 
 		for(var i=0; i<vultures.Length; i++){
-			GameObject monsterPivot = (GameObject)vultures[i].transform.parent.parent.gameObject;
+			GameObject monsterPivot = vultures[i].transform.parent.parent.gameObject;
 			MonsterController monster = (MonsterController)monsterPivot.GetComponent("MonsterController");
 			monster.vSpeed = monster.vSpeed + 16;
 		}
@@ -122,7 +122,7 @@ public class MonstersController : MonoBehaviour {
 	public virtual void  Stop (){
 		GameObject[] vultures = GameObject.FindGameObjectsWithTag("Vulture"); 
 		for(var i=0; i<vultures.Length; i++){
-			GameObject monsterPivot = (GameObject)vultures[i].transform.parent.parent.gameObject;
+			GameObject monsterPivot = vultures[i].transform.parent.parent.gameObject;
 			MonsterController monster = (MonsterController)monsterPivot.GetComponent("MonsterController");
 			monster.Stop();
 		}

@@ -31,9 +31,8 @@ public class ObstacleController : MonoBehaviour {
 		
 		//fix for vultures with wolves
 		if(collider.gameObject.tag == "MonsterCollide"){
-			MonsterController monster = null;
 			// Expects the MonsterController on the direct parent of the MonsterCollide object.
-			monster = (MonsterController)collider.transform.parent.gameObject.GetComponent("MonsterController");
+			MonsterController monster = (MonsterController)collider.transform.parent.gameObject.GetComponent("MonsterController");
 			monster.StartCoroutine(monster.Crash());
 		}
 	}

@@ -111,7 +111,7 @@ public class PlayerController : MonoBehaviour {
 				currentJumpVel = jumpVel;
 			}
 		
-			//warn antlers mechanic -- falshing
+			//warn antlers mechanic -- flashing
 			if(antlersWarn){
 				var isVisible = gameObject.transform.Find("deer/COG1/spine/chest/neckbase/neckmid/necktop/head/antlers").gameObject.renderer.enabled;
 				// Called every fixed step, so the antlers blink on and off each step until
@@ -208,7 +208,7 @@ public class PlayerController : MonoBehaviour {
 		deerAnim.Stop("jump");
 		isDead = true;
 		
-		//play the deef crash sound
+		//play the deer crash sound
 		gameObject.audio.Stop();
 		gameObject.audio.PlayOneShot(dieSound);
 		

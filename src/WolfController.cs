@@ -74,7 +74,7 @@ public class WolfController : MonoBehaviour {
 		
 		isKilled = true;
 		gameController.StartCoroutine("PlayerKill");
-		AudioSource kill = ((AudioSource)(gameObject.GetComponents(typeof(AudioSource))[1]));
+		AudioSource kill = (AudioSource)gameObject.GetComponents(typeof(AudioSource))[1];
 		kill.Play();
 		Vector3 killPosition = gameObject.transform.position;
 		killPosition.y = 12;
