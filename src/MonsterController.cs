@@ -104,11 +104,12 @@ public class MonsterController : MonoBehaviour {
 						
 				}
 			}else{
-				// After a miss the climb and the flapping sound are left to Miss().
-				if(!isMissed) gameObject.audio.Stop();
 				// During the swoop the stored kill direction replaces all velocity, including what
-				// Kill() and Stop() set.
-				if(!isMissed) gameObject.rigidbody.velocity = killVector * 150;
+				// Kill() and Stop() set; after a miss the climb and the flapping sound are left to Miss().
+				if(!isMissed){
+					gameObject.audio.Stop();
+					gameObject.rigidbody.velocity = killVector * 150;
+				}
 				
 				// Holds a small upward speed near the ground so the swoop does not sink below y 2.
 				if(gameObject.transform.position.y <= 2){
